@@ -49,6 +49,24 @@ namespace VirtualWebcamDriverForRemote.Properties {
             }
         }
         
+        internal static string BUTTON_ADD_STRING {
+            get {
+                return ResourceManager.GetString("BUTTON_ADD_STRING", resourceCulture);
+            }
+        }
+        
+        internal static string BUTTON_DELETE_STRING {
+            get {
+                return ResourceManager.GetString("BUTTON_DELETE_STRING", resourceCulture);
+            }
+        }
+        
+        internal static string BUTTON_OK_STRING {
+            get {
+                return ResourceManager.GetString("BUTTON_OK_STRING", resourceCulture);
+            }
+        }
+        
         internal static string CAMERA_IPADDRESS_NOT_ENTERED {
             get {
                 return ResourceManager.GetString("CAMERA_IPADDRESS_NOT_ENTERED", resourceCulture);
@@ -124,6 +142,48 @@ namespace VirtualWebcamDriverForRemote.Properties {
         internal static string CAMERA_STATUS_UNSUPPORTED_CODEC {
             get {
                 return ResourceManager.GetString("CAMERA_STATUS_UNSUPPORTED_CODEC", resourceCulture);
+            }
+        }
+        
+        internal static string COLUMN_AUDIO_STRING {
+            get {
+                return ResourceManager.GetString("COLUMN_AUDIO_STRING", resourceCulture);
+            }
+        }
+        
+        internal static string COLUMN_CAMERA_NAME_STRING {
+            get {
+                return ResourceManager.GetString("COLUMN_CAMERA_NAME_STRING", resourceCulture);
+            }
+        }
+        
+        internal static string COLUMN_MODEL_NAME_STRING {
+            get {
+                return ResourceManager.GetString("COLUMN_MODEL_NAME_STRING", resourceCulture);
+            }
+        }
+        
+        internal static string COLUMN_NUMBER_STRING {
+            get {
+                return ResourceManager.GetString("COLUMN_NUMBER_STRING", resourceCulture);
+            }
+        }
+        
+        internal static string COLUMN_RTSPPORT_STRING {
+            get {
+                return ResourceManager.GetString("COLUMN_RTSPPORT_STRING", resourceCulture);
+            }
+        }
+        
+        internal static string COLUMN_SIZEFRAMERATE_STRING {
+            get {
+                return ResourceManager.GetString("COLUMN_SIZEFRAMERATE_STRING", resourceCulture);
+            }
+        }
+        
+        internal static string COLUMN_STATUS_STRING {
+            get {
+                return ResourceManager.GetString("COLUMN_STATUS_STRING", resourceCulture);
             }
         }
         
@@ -217,6 +277,42 @@ namespace VirtualWebcamDriverForRemote.Properties {
             }
         }
         
+        internal static string LABEL_CODECNO_STRING {
+            get {
+                return ResourceManager.GetString("LABEL_CODECNO_STRING", resourceCulture);
+            }
+        }
+        
+        internal static string LABEL_HTTPPORT_STRING {
+            get {
+                return ResourceManager.GetString("LABEL_HTTPPORT_STRING", resourceCulture);
+            }
+        }
+        
+        internal static string LABEL_IPADDRESS_STRING {
+            get {
+                return ResourceManager.GetString("LABEL_IPADDRESS_STRING", resourceCulture);
+            }
+        }
+        
+        internal static string LABEL_PASSWORD_STRING {
+            get {
+                return ResourceManager.GetString("LABEL_PASSWORD_STRING", resourceCulture);
+            }
+        }
+        
+        internal static string LABEL_USER_STRING {
+            get {
+                return ResourceManager.GetString("LABEL_USER_STRING", resourceCulture);
+            }
+        }
+        
+        internal static string MESSAGE_TITLE_ERROR_STRING {
+            get {
+                return ResourceManager.GetString("MESSAGE_TITLE_ERROR_STRING", resourceCulture);
+            }
+        }
+        
         internal static string NOTICE_CLOSING_WINDOW_STRING {
             get {
                 return ResourceManager.GetString("NOTICE_CLOSING_WINDOW_STRING", resourceCulture);
@@ -238,6 +334,12 @@ namespace VirtualWebcamDriverForRemote.Properties {
         internal static string NOTICE_USING_SELECTED_CAMERA_STRING {
             get {
                 return ResourceManager.GetString("NOTICE_USING_SELECTED_CAMERA_STRING", resourceCulture);
+            }
+        }
+        
+        internal static string TITLE_MAIN_WINDOW_STRING {
+            get {
+                return ResourceManager.GetString("TITLE_MAIN_WINDOW_STRING", resourceCulture);
             }
         }
         

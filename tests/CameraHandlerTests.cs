@@ -105,15 +105,19 @@ namespace VirtualWebcamDriverForRemote.Tests
         [Fact]
         public async Task SetDeviceStatus_PollsCameraWithoutStateFile()
         {
-            using (StartCamera(PovBoxReplies.Replace("var Power=\"on\"", "var Power=\"standby\""), out var handler))
+            Handler handler;
+            var deviceInfo = new DeviceInfo { Number = 100, CodecNo = 2, Status = Resources.CAMERA_STATUS_CONNECTED };
+            using (StartCamera(PovBoxReplies.Replace("var Power=\"on\"", "var Power=\"standby\""), out handler))
             {
-                var deviceInfo = new DeviceInfo { Number = 100, CodecNo = 2, Status = Resources.CAMERA_STATUS_CONNECTED };
-
                 await handler.SetDeviceStatus(deviceInfo);
 
                 Assert.Equal("SRG-XB25", deviceInfo.ModelName);
                 Assert.Equal(Resources.CAMERA_STATUS_STANDBY, deviceInfo.Status);
             }
+
+            // The camera is gone: the next poll on the same handler must not rest on the last replies.
+            await handler.SetDeviceStatus(deviceInfo);
+            Assert.Equal(Resources.CAMERA_STATUS_CONNECTION_FAILED, deviceInfo.Status);
         }
 
         [Fact]

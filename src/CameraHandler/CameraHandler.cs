@@ -465,11 +465,9 @@ namespace VirtualWebcamDriverForRemote.CameraHandler
                     return;
                 }
 
-                // The result is not checked here. If the command fails, the absence of ModelName
-                // decides the outcome, unless a cached ModelName from an earlier call is still in
-                // the table.
-                await ExecuteCommand(CgiClient.CgiCommands.System);
-                if (!_ResultMessage.ContainsKey("ModelName"))
+                // A failed command or a reply without ModelName means the connection failed.
+                if (!await ExecuteCommand(CgiClient.CgiCommands.System)
+                    || !_ResultMessage.ContainsKey("ModelName"))
                 {
                     deviceInfo.Status = Resources.CAMERA_STATUS_CONNECTION_FAILED;
                     return;

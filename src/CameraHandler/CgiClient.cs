@@ -90,6 +90,7 @@ namespace VirtualWebcamDriverForRemote.CameraHandler
             {
                 // Only the stack trace and command are logged, not the exception message.
                 Logger.Info(string.Format("{0}, {1}", command, e.StackTrace));
+                (e as WebException)?.Response?.Dispose();
                 ret = false;
             }
 

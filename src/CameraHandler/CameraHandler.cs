@@ -1,16 +1,10 @@
 using System;
-using System.Collections.Concurrent;
 using System.Collections.Generic;
-using System.Drawing.Printing;
 using System.IO;
-using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
-using System.Web.UI.WebControls;
 using VirtualWebcamDriverForRemote.Model;
-using VirtualWebcamDriverForRemote.Model.Config;
 using VirtualWebcamDriverForRemote.Properties;
-using static VirtualWebcamDriverForRemote.CameraHandler.CameraHandler;
 
 namespace VirtualWebcamDriverForRemote.CameraHandler
 {

@@ -737,7 +737,7 @@ namespace VirtualWebcamDriverForRemote.CameraHandler
             VirtualWebcamDriverForRemote.CameraHandler.CgiClient.CgiCommands command)
         {
             var (result, resultMessage) =
-                await _HttpClient.ExcuteJsCommand(command);
+                await _HttpClient.ExecuteJsCommand(command);
 
             if (result)
                 SetResultJsMessage(resultMessage);

@@ -50,7 +50,7 @@ namespace VirtualWebcamDriverForRemote.CameraHandler
         /// Never throws for a request failure: Item1 is false and Item2 is empty when the request,
         /// status or read fails, so callers must check Item1 before parsing Item2.
         /// </summary>
-        public async Task<Tuple<bool, string>> ExcuteJsCommand(CgiCommands command)
+        public async Task<Tuple<bool, string>> ExecuteJsCommand(CgiCommands command)
         {
             var ret = false;
             var resultMessage = string.Empty;
@@ -72,11 +72,9 @@ namespace VirtualWebcamDriverForRemote.CameraHandler
                 httpReq.Referer = uriBuilder.Uri.ToString();
 
                 // A non-2xx status raises WebException here and ends in the catch block below.
-                var response = await httpReq.GetResponseAsync();
-
-                using (var httpResponse = (HttpWebResponse)response)
+                using (var response = await httpReq.GetResponseAsync())
                 {
-                    using (var stream = httpResponse.GetResponseStream())
+                    using (var stream = response.GetResponseStream())
                     {
                         using (var stRead = new System.IO.StreamReader(stream))
                         {
@@ -215,15 +213,15 @@ namespace VirtualWebcamDriverForRemote.CameraHandler
 
         private UriBuilder CreateUri(CgiCommands command)
         {
-            var queryDictionary = System.Web.HttpUtility.ParseQueryString(string.Empty);
+            var queryDictionary = HttpUtility.ParseQueryString(string.Empty);
             queryDictionary.Add("inqjs", GetCgiParam(command));
             // Without a scheme UriBuilder assumes http, so a bare host or IP works.
-            UriBuilder httpReq = new UriBuilder(_IPAddress);
-            httpReq.Port = _HttpPort;
-            httpReq.Query = queryDictionary.ToString();
-            httpReq.Path = GetCgiPath(command);
+            UriBuilder uriBuilder = new UriBuilder(_IPAddress);
+            uriBuilder.Port = _HttpPort;
+            uriBuilder.Query = queryDictionary.ToString();
+            uriBuilder.Path = GetCgiPath(command);
 
-            return httpReq;
+            return uriBuilder;
         }
     }
 }

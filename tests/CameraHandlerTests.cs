@@ -121,18 +121,18 @@ namespace VirtualWebcamDriverForRemote.Tests
         }
 
         [Fact]
-        public void GetDeviceName_ExactNamesBeforePrefixes()
+        public void GetModelFamily_ExactNamesBeforePrefixes()
         {
             var handler = new Handler("127.0.0.1", "80", "admin", "secret");
 
-            Assert.Equal(Handler.Models.PovBox, handler.GetDeviceName("SRG-XB25"));
-            Assert.Equal(Handler.Models.Jigen_Lupin, handler.GetDeviceName("SRG-A40"));
-            Assert.Equal(Handler.Models.Kiyomasa, handler.GetDeviceName("REA-C1000"));
-            Assert.Equal(Handler.Models.Raoh, handler.GetDeviceName("SRG-X400"));
-            Assert.Equal(Handler.Models.Raoh, handler.GetDeviceName("BRC-X1000"));
-            Assert.Equal(Handler.Models.Marco, handler.GetDeviceName("ILME-FR7"));
-            Assert.Equal(Handler.Models.Unknown, handler.GetDeviceName("srg-x400"));
-            Assert.Equal(Handler.Models.Unknown, handler.GetDeviceName(null));
+            Assert.Equal(Handler.Models.PovBox, handler.GetModelFamily("SRG-XB25"));
+            Assert.Equal(Handler.Models.Jigen_Lupin, handler.GetModelFamily("SRG-A40"));
+            Assert.Equal(Handler.Models.Kiyomasa, handler.GetModelFamily("REA-C1000"));
+            Assert.Equal(Handler.Models.Raoh, handler.GetModelFamily("SRG-X400"));
+            Assert.Equal(Handler.Models.Raoh, handler.GetModelFamily("BRC-X1000"));
+            Assert.Equal(Handler.Models.Marco, handler.GetModelFamily("ILME-FR7"));
+            Assert.Equal(Handler.Models.Unknown, handler.GetModelFamily("srg-x400"));
+            Assert.Equal(Handler.Models.Unknown, handler.GetModelFamily(null));
         }
 
         [Fact]

@@ -15,7 +15,7 @@ namespace VirtualWebcamDriverForRemote.CameraHandler
     /// </summary>
     class CameraHandler : IDisposable
     {
-        CgiClient _HttpClient;
+        CgiClient _CgiClient;
 
         public enum Models
         {
@@ -36,12 +36,12 @@ namespace VirtualWebcamDriverForRemote.CameraHandler
 
         public CameraHandler(string address, string httpPort, string user, string password)
         {
-            _HttpClient = new CgiClient(address, httpPort, user, password);
+            _CgiClient = new CgiClient(address, httpPort, user, password);
         }
 
         public void Dispose()
         {
-            _HttpClient = null;
+            _CgiClient = null;
         }
 
         /// <summary>
@@ -69,7 +69,7 @@ namespace VirtualWebcamDriverForRemote.CameraHandler
 
             // Remaps codec slot numbers per model family: this family turns 1 into 2, and the next
             // family turns 3 into 1. Other slot values pass through unchanged.
-            switch (GetDeviceName(deviceInfo.ModelName))
+            switch (GetModelFamily(deviceInfo.ModelName))
             {
                 case Models.PovBox:
                     if (deviceInfo.CodecNo == 1)
@@ -103,7 +103,7 @@ namespace VirtualWebcamDriverForRemote.CameraHandler
             var result = false;
             string errorMessage;
             errorMessage = string.Empty;
-            switch (GetDeviceName(deviceInfo.ModelName))
+            switch (GetModelFamily(deviceInfo.ModelName))
             {
                 case Models.PovBox:
                     // The command result is ignored here. The port key is looked up per codec
@@ -176,7 +176,7 @@ namespace VirtualWebcamDriverForRemote.CameraHandler
                     return result;
                 }
 
-                switch (GetDeviceName(deviceInfo.ModelName))
+                switch (GetModelFamily(deviceInfo.ModelName))
                 {
                     case Models.PovBox:
                         (result, deviceInfo) = await PovBoxSetTask(deviceInfo);
@@ -195,7 +195,7 @@ namespace VirtualWebcamDriverForRemote.CameraHandler
                         break;
 
                     case Models.Jigen_Lupin:
-                        (result, deviceInfo) = await Jigen_Lupin_SetTask(deviceInfo);
+                        (result, deviceInfo) = await Jigen_LupinSetTask(deviceInfo);
                         break;
 
                     default:
@@ -395,7 +395,7 @@ namespace VirtualWebcamDriverForRemote.CameraHandler
             return new Tuple<bool, DeviceInfo>(true, deviceInfo);
         }
 
-        private async Task<Tuple<bool, DeviceInfo>> Jigen_Lupin_SetTask(
+        private async Task<Tuple<bool, DeviceInfo>> Jigen_LupinSetTask(
             DeviceInfo deviceInfo)
         {
             // This family reports the name under NetworkCameraName instead of CameraName.
@@ -469,26 +469,26 @@ namespace VirtualWebcamDriverForRemote.CameraHandler
 
                 deviceInfo.ModelName = _ResultMessage["ModelName"];
 
-                switch (GetDeviceName(_ResultMessage["ModelName"]))
+                switch (GetModelFamily(_ResultMessage["ModelName"]))
                 {
                     case Models.PovBox:
-                        deviceInfo = await PovBoxPoolTask(deviceInfo);
+                        deviceInfo = await PovBoxPollTask(deviceInfo);
                         break;
 
                     case Models.Kiyomasa:
-                        deviceInfo = await KiyomasaPoolTask(deviceInfo);
+                        deviceInfo = await KiyomasaPollTask(deviceInfo);
                         break;
                         
                     case Models.Raoh:
-                        deviceInfo = await RaohPoolTask(deviceInfo);
+                        deviceInfo = await RaohPollTask(deviceInfo);
                         break;
 
                     case Models.Marco:
-                        deviceInfo = await MarcoPoolTask(deviceInfo);
+                        deviceInfo = await MarcoPollTask(deviceInfo);
                         break;
 
                     case Models.Jigen_Lupin:
-                        deviceInfo = await Jigen_LupinPoolTask(deviceInfo);
+                        deviceInfo = await Jigen_LupinPollTask(deviceInfo);
                         break;
 
                     default:
@@ -513,7 +513,7 @@ namespace VirtualWebcamDriverForRemote.CameraHandler
             }
         }
 
-        private async Task<DeviceInfo> PovBoxPoolTask(DeviceInfo deviceInfo)
+        private async Task<DeviceInfo> PovBoxPollTask(DeviceInfo deviceInfo)
         {
             await ExecuteCommand(CgiClient.CgiCommands.Camera);
             deviceInfo.SizeFrameRate =
@@ -537,7 +537,7 @@ namespace VirtualWebcamDriverForRemote.CameraHandler
             return deviceInfo;
         }
 
-        private async Task<DeviceInfo> KiyomasaPoolTask(DeviceInfo deviceInfo)
+        private async Task<DeviceInfo> KiyomasaPollTask(DeviceInfo deviceInfo)
         {
             await ExecuteCommand(CgiClient.CgiCommands.Streaming);
 
@@ -583,7 +583,7 @@ namespace VirtualWebcamDriverForRemote.CameraHandler
             return deviceInfo;
         }
 
-        private async Task<DeviceInfo> RaohPoolTask(DeviceInfo deviceInfo)
+        private async Task<DeviceInfo> RaohPollTask(DeviceInfo deviceInfo)
         {
             await ExecuteCommand(CgiClient.CgiCommands.Camera);
             deviceInfo.SizeFrameRate =
@@ -626,7 +626,7 @@ namespace VirtualWebcamDriverForRemote.CameraHandler
             return deviceInfo;
         }
 
-        private async Task<DeviceInfo> MarcoPoolTask(DeviceInfo deviceInfo)
+        private async Task<DeviceInfo> MarcoPollTask(DeviceInfo deviceInfo)
         {
             await ExecuteCommand(CgiClient.CgiCommands.Camera);
             deviceInfo.SizeFrameRate =
@@ -662,7 +662,7 @@ namespace VirtualWebcamDriverForRemote.CameraHandler
             return deviceInfo;
         }
 
-        private async Task<DeviceInfo> Jigen_LupinPoolTask(DeviceInfo deviceInfo)
+        private async Task<DeviceInfo> Jigen_LupinPollTask(DeviceInfo deviceInfo)
         {
             // SysInfo runs here although no key from it is read in this method.
             await ExecuteCommand(CgiClient.CgiCommands.SysInfo);
@@ -737,7 +737,7 @@ namespace VirtualWebcamDriverForRemote.CameraHandler
             VirtualWebcamDriverForRemote.CameraHandler.CgiClient.CgiCommands command)
         {
             var (result, resultMessage) =
-                await _HttpClient.ExecuteJsCommand(command);
+                await _CgiClient.ExecuteJsCommand(command);
 
             if (result)
                 SetResultJsMessage(resultMessage);
@@ -750,7 +750,7 @@ namespace VirtualWebcamDriverForRemote.CameraHandler
         /// over the "SRG" prefix. A null name returns Unknown before StartsWith is reached.
         /// Prefixes are case-sensitive.
         /// </summary>
-        public Models GetDeviceName(string modelName)
+        public Models GetModelFamily(string modelName)
         {
             Models deviceType;
             switch (modelName)

@@ -101,8 +101,7 @@ namespace VirtualWebcamDriverForRemote.CameraHandler
         public async Task<Tuple<bool, string>> SetRtspPort(DeviceInfo deviceInfo)
         {
             var result = false;
-            string errorMessage;
-            errorMessage = string.Empty;
+            var errorMessage = string.Empty;
             switch (GetModelFamily(deviceInfo.ModelName))
             {
                 case Models.PovBox:
@@ -229,7 +228,7 @@ namespace VirtualWebcamDriverForRemote.CameraHandler
 
             // ImageCodec and Power are indexed without a ContainsKey check. A missing key throws,
             // and CheckDeviceStatus then reports an unknown error.
-            if (!_ResultMessage[$"ImageCodec{Convert.ToString(deviceInfo.CodecNo)}"].Equals("h264"))
+            if (!_ResultMessage[$"ImageCodec{deviceInfo.CodecNo}"].Equals("h264"))
             {
                 deviceInfo.Status = Resources.CAMERA_STATUS_UNSUPPORTED_CODEC;
                 return new Tuple<bool, DeviceInfo>(false, deviceInfo);
@@ -334,8 +333,8 @@ namespace VirtualWebcamDriverForRemote.CameraHandler
 
             // For this family, a missing codec or power key is treated as a pass rather than an
             // error.
-            if (_ResultMessage.ContainsKey($"ImageCodec{Convert.ToString(deviceInfo.CodecNo)}"))
-                if (!_ResultMessage[$"ImageCodec{Convert.ToString(deviceInfo.CodecNo)}"].Equals("h264"))
+            if (_ResultMessage.ContainsKey($"ImageCodec{deviceInfo.CodecNo}"))
+                if (!_ResultMessage[$"ImageCodec{deviceInfo.CodecNo}"].Equals("h264"))
                 {
                     deviceInfo.Status = Resources.CAMERA_STATUS_UNSUPPORTED_CODEC;
                     return new Tuple<bool, DeviceInfo>(false, deviceInfo);
@@ -377,8 +376,8 @@ namespace VirtualWebcamDriverForRemote.CameraHandler
                     return new Tuple<bool, DeviceInfo>(false, deviceInfo);
                 }
 
-            if (_ResultMessage.ContainsKey($"ImageCodec{Convert.ToString(deviceInfo.CodecNo)}"))
-                if (!_ResultMessage[$"ImageCodec{Convert.ToString(deviceInfo.CodecNo)}"].Equals("h264"))
+            if (_ResultMessage.ContainsKey($"ImageCodec{deviceInfo.CodecNo}"))
+                if (!_ResultMessage[$"ImageCodec{deviceInfo.CodecNo}"].Equals("h264"))
                 {
                     deviceInfo.Status = Resources.CAMERA_STATUS_UNSUPPORTED_CODEC;
                     return new Tuple<bool, DeviceInfo>(false, deviceInfo);
@@ -421,8 +420,8 @@ namespace VirtualWebcamDriverForRemote.CameraHandler
                     return new Tuple<bool, DeviceInfo>(false, deviceInfo);
                 }
 
-            if (_ResultMessage.ContainsKey($"ImageCodec{Convert.ToString(deviceInfo.CodecNo)}"))
-                if (!_ResultMessage[$"ImageCodec{Convert.ToString(deviceInfo.CodecNo)}"].Equals("h264"))
+            if (_ResultMessage.ContainsKey($"ImageCodec{deviceInfo.CodecNo}"))
+                if (!_ResultMessage[$"ImageCodec{deviceInfo.CodecNo}"].Equals("h264"))
                 {
                     deviceInfo.Status = Resources.CAMERA_STATUS_UNSUPPORTED_CODEC;
                     return new Tuple<bool, DeviceInfo>(false, deviceInfo);
@@ -522,7 +521,7 @@ namespace VirtualWebcamDriverForRemote.CameraHandler
             if (_ResultMessage.ContainsKey("AudioIn"))
                 deviceInfo.Audio = CapitalizingFirstLetter(_ResultMessage["AudioIn"]);
 
-            if (!_ResultMessage[$"ImageCodec{Convert.ToString(deviceInfo.CodecNo)}"].Equals("h264"))
+            if (!_ResultMessage[$"ImageCodec{deviceInfo.CodecNo}"].Equals("h264"))
             {
                 deviceInfo.Status = Resources.CAMERA_STATUS_UNSUPPORTED_CODEC;
                 return deviceInfo;
@@ -608,8 +607,8 @@ namespace VirtualWebcamDriverForRemote.CameraHandler
                 }
             }
 
-            if (_ResultMessage.ContainsKey($"ImageCodec{Convert.ToString(deviceInfo.CodecNo)}"))
-                if (!_ResultMessage[$"ImageCodec{Convert.ToString(deviceInfo.CodecNo)}"].Equals("h264"))
+            if (_ResultMessage.ContainsKey($"ImageCodec{deviceInfo.CodecNo}"))
+                if (!_ResultMessage[$"ImageCodec{deviceInfo.CodecNo}"].Equals("h264"))
                 {
                     deviceInfo.Status = Resources.CAMERA_STATUS_UNSUPPORTED_CODEC;
                     return deviceInfo;
@@ -644,8 +643,8 @@ namespace VirtualWebcamDriverForRemote.CameraHandler
                     return deviceInfo;
                 }
 
-            if (_ResultMessage.ContainsKey($"ImageCodec{Convert.ToString(deviceInfo.CodecNo)}"))
-                if (!_ResultMessage[$"ImageCodec{Convert.ToString(deviceInfo.CodecNo)}"].Equals("h264"))
+            if (_ResultMessage.ContainsKey($"ImageCodec{deviceInfo.CodecNo}"))
+                if (!_ResultMessage[$"ImageCodec{deviceInfo.CodecNo}"].Equals("h264"))
                 {
                     deviceInfo.Status = Resources.CAMERA_STATUS_UNSUPPORTED_CODEC;
                     return deviceInfo;
@@ -682,8 +681,8 @@ namespace VirtualWebcamDriverForRemote.CameraHandler
                     return deviceInfo;
                 }
 
-            if (_ResultMessage.ContainsKey($"ImageCodec{Convert.ToString(deviceInfo.CodecNo)}"))
-                if (!_ResultMessage[$"ImageCodec{Convert.ToString(deviceInfo.CodecNo)}"].Equals("h264"))
+            if (_ResultMessage.ContainsKey($"ImageCodec{deviceInfo.CodecNo}"))
+                if (!_ResultMessage[$"ImageCodec{deviceInfo.CodecNo}"].Equals("h264"))
                 {
                     deviceInfo.Status = Resources.CAMERA_STATUS_UNSUPPORTED_CODEC;
                     return deviceInfo;
@@ -733,8 +732,7 @@ namespace VirtualWebcamDriverForRemote.CameraHandler
         /// Only a successful response is merged into the table. After a failure the table keeps the
         /// values from earlier commands.
         /// </summary>
-        private async Task<bool> ExecuteCommand(
-            VirtualWebcamDriverForRemote.CameraHandler.CgiClient.CgiCommands command)
+        private async Task<bool> ExecuteCommand(CgiClient.CgiCommands command)
         {
             var (result, resultMessage) =
                 await _CgiClient.ExecuteJsCommand(command);

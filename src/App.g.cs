@@ -50,7 +50,7 @@ namespace VirtualWebcamDriverForRemote {
         private void Application_Startup(object sender, System.Windows.StartupEventArgs e) {
             if (mutex.WaitOne(0, false) == false)
             {
-                MessageBoxWindow msg = new MessageBoxWindow("Error", VirtualWebcamDriverForRemote.Properties.Resources.ERROR_DUAL_BOOT_STRING);
+                MessageBoxWindow msg = new MessageBoxWindow(VirtualWebcamDriverForRemote.Properties.Resources.MESSAGE_TITLE_ERROR_STRING, VirtualWebcamDriverForRemote.Properties.Resources.ERROR_DUAL_BOOT_STRING);
                 msg.ShowDialog();
 
                 mutex.Close();
